@@ -189,7 +189,7 @@ public class GameController : MonoBehaviour {
         // Update counts this down with unscaled time, because Lose has already set timeScale to 0.
         delay = true
             ;
-        delayTime = 1
+        delayTime = time
             ;
     }
 
@@ -371,7 +371,7 @@ public class GameController : MonoBehaviour {
         // prize.
         if (!addWinPrize)
         {
-            BraroLia.Localization.GBNVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score)
+            BraroLia.Localization.LANRIDORVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score)
                 ;
         }
         SceneManager.LoadScene("Menu")
@@ -384,7 +384,7 @@ public class GameController : MonoBehaviour {
     {
         joystick.RemoveAxis()
             ;
-        BraroLia.Localization.GBNVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score)
+        BraroLia.Localization.LANRIDORVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score)
             ;
         SceneManager.LoadScene("Game")
             ;
@@ -531,5 +531,7 @@ public class GameController : MonoBehaviour {
         ;
     public void SpawnBlood(Vector3 posit)
     {
+        Instantiate(BloodPrefab, posit, Quaternion.identity)
+            ;
     }
 }

@@ -135,7 +135,7 @@ public class LevelController : MonoBehaviour {
         // Prize is 100 plus 5 per difficulty. For example, difficulty 3 gives 115.
         int i = 100 + 5 * PlayerPrefs.GetInt("difficulty")
             ;
-        BraroLia.Localization.GBNVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score + i)
+        BraroLia.Localization.LANRIDORVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score + i)
             ;
         GameController.instance.ScoreInThisRun += i
             ;
@@ -158,7 +158,7 @@ public class LevelController : MonoBehaviour {
         
         GBNFlurry.Instance.pSetEventNameKeyVal("Player lose", "Level " + PlayerPrefs.GetInt("level"), "Difficulty " + PlayerPrefs.GetInt("difficulty"))
             ;
-        BraroLia.Localization.GBNVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score);
+        BraroLia.Localization.LANRIDORVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score);
     }
 
     /// <summary>

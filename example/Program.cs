@@ -1,0 +1,45 @@
+// The example: does Unity's part to start a round, printing what it started with.
+using Console = System.Console;
+using System.Collections.Generic;
+using System.Linq;
+using BraroLia;
+using BraroLia.LANRIDORShop.ItemsShop;
+using BraroLia.LANRIDORShop.SkillsShop;
+using BraroLia.Localization;
+using GBNHelpers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    static readonly Dictionary<int, string> Names = new Dictionary<int, string>
+    {
+        { 10, "Bottle" }, { 16, "Golf club" }, { 29, "Axe" }, { 6, "Katana" }, { 0, "Pistol" }, { 27, "Rapier" },
+        { 23, "Crossbow" }, { 31, "AK-47" }, { 2, "Shotgun" }, { 4, "Disk Thrower" }, { 33, "Gikata" }, { Scenes.Fists, "fists" },
+    };
+
+    public static void Main()
+    {
+        Random.InitState(2);
+        // A saved game: third level reached, nothing bought yet.
+        PlayerPrefs.SetInt("difficulty", 2);
+
+        GameController game = Scenes.BuildGame();
+        Host.Frame();
+        LevelController level = LevelController.instance;
+        Console.WriteLine("Round started: {0} bots ({8} armed), {1} pickups, player at {2} (a bot spawn point), score {3}, kills {4}, lives shown {5}, holding {6}, {7}",
+            level.Bots.Count, level.WeaponSpawnPoints.Count, game.player.position, game.ScoreText.text, game.KillCounterText.text,
+            game.LiveIcons.Count(icon => icon.activeSelf), Held(game.playerWeapons), PickUp(game),
+            level.Bots.Count(bot => !bot.GetComponent<WeaponController>().isUnarmed));
+    }
+
+    static string Held(WeaponController wc)
+    {
+        return wc.isUnarmed ? "nothing (fists)" : Names[wc.currentWeaponId] + " (" + wc.weapons[wc.currentWeaponId].bulletsInMag + " charges)";
+    }
+
+    static string PickUp(GameController game)
+    {
+        return "Pick Up button " + (game.PickUpItemsButton.activeSelf ? "shown" : "hidden");
+    }
+}
