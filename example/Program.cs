@@ -1,4 +1,4 @@
-// The example: does Unity's part to start a round, printing what it started with.
+// The example: does Unity's part for a round, printing what changes.
 using Console = System.Console;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,10 +27,34 @@ public static class Program
         GameController game = Scenes.BuildGame();
         Host.Frame();
         LevelController level = LevelController.instance;
+        GameObject player = game.player.gameObject;
         Console.WriteLine("Round started: {0} bots ({8} armed), {1} pickups, player at {2} (a bot spawn point), score {3}, kills {4}, lives shown {5}, holding {6}, {7}",
             level.Bots.Count, level.WeaponSpawnPoints.Count, game.player.position, game.ScoreText.text, game.KillCounterText.text,
             game.LiveIcons.Count(icon => icon.activeSelf), Held(game.playerWeapons), PickUp(game),
             level.Bots.Count(bot => !bot.GetComponent<WeaponController>().isUnarmed));
+
+        GameObject point = level.WeaponSpawnPoints[0];
+        Scenes.Touch(point, player);
+        Console.WriteLine("Walked into a pickup of {0}: {1}", Names[point.GetComponent<PickUpWeapon>().WeaponId], PickUp(game));
+        game.BTN_PickUp();
+        Host.Frame();
+        Console.WriteLine("Pressed Pick Up: holding {0}, {1} pickups, {2}", Held(game.playerWeapons), level.WeaponSpawnPoints.Count, PickUp(game));
+
+        while (!game.ScreenWin.activeSelf)
+        {
+            Scenes.Swing(player, level.Bots[0]);
+            Host.Frame();
+            Console.WriteLine("Swing: {0} bots left, score {1}, kills {2}, shown \"{3}\", holding {4}",
+                level.Bots.Count, game.ScoreText.text, game.KillCounterText.text,
+                BonusMoneyForKillVisualize.instance.GetComponent<UnityEngine.UI.Text>().text, Held(game.playerWeapons));
+            if (game.ScreenSuperReward.activeSelf)
+            {
+                Console.WriteLine("Super reward panel open, time scale {0}", Time.timeScale);
+                game.CloseSuperRewardPanel();
+                Console.WriteLine("Closed it: time scale {0}", Time.timeScale);
+            }
+        }
+        Console.WriteLine("Win screen shown: money saved {0}, difficulty now {1}", PlayerPrefs.GetFloat("%MONEY%"), PlayerPrefs.GetInt("difficulty"));
     }
 
     static string Held(WeaponController wc)

@@ -115,9 +115,10 @@ public static class Scenes
         characters.slotsParent = characters.transform;
     }
 
-    /// <summary>What physics delivers when two colliders meet: OnTriggerEnter on both.</summary>
+    /// <summary>What physics delivers when two enabled colliders of active objects meet: OnTriggerEnter on both.</summary>
     public static void Touch(GameObject a, GameObject b, string message = "OnTriggerEnter")
     {
+        if (!Solid(a) || !Solid(b)) return;
         a.SendMessage(message, b.GetComponent<Collider>());
         b.SendMessage(message, a.GetComponent<Collider>());
     }
@@ -130,6 +131,11 @@ public static class Scenes
         weapon.SendMessage("ActivateTrigger");
         Touch(weapon, target);
         weapon.SendMessage("DeactivateTrigger");
+    }
+
+    static bool Solid(GameObject go)
+    {
+        return go != null && go.activeInHierarchy && go.GetComponent<Collider>().enabled;
     }
 
     public static string Shown(LANRIDORTextLocalizator label)

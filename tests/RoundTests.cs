@@ -26,4 +26,74 @@ public class RoundTests : SceneTest
         Assert.True(game.playerWeapons.weapons[6].gameObject.activeSelf);
         Assert.False(game.PickUpItemsButton.activeSelf);
     }
+
+    [Fact]
+    public void PickUpSwapsWeaponsAndTheDroppedOneKeepsItsAmmo()
+    {
+        GameController game = StartRound();
+        LevelController level = LevelController.instance;
+        GameObject player = game.player.gameObject;
+        WeaponController wc = game.playerWeapons;
+        PickUpWeapon first = level.WeaponSpawnPoints[0].GetComponent<PickUpWeapon>();
+        Frames(0.1f);
+        Assert.Equal(new[] { first.WeaponModels[first.WeaponId] }, first.WeaponModels.Where(model => model.activeSelf));
+        Assert.True(first.transform.rotation.w < 0.999f);
+
+        Scenes.Touch(first.gameObject, player);
+        Assert.True(game.PickUpItemsButton.activeSelf);
+        Scenes.Touch(first.gameObject, player, "OnTriggerExit");
+        Assert.False(game.PickUpItemsButton.activeSelf);
+        Scenes.Touch(first.gameObject, player);
+        game.BTN_PickUp();
+        int firstId = first.WeaponId;
+        Assert.Equal(firstId, wc.currentWeaponId);
+        Assert.Equal(Scenes.Charges, wc.weapons[firstId].bulletsInMag);
+        Assert.True(first == null);
+        Assert.False(game.PickUpItemsButton.activeSelf);
+        Assert.Equal(4, level.WeaponSpawnPoints.Count);
+        Host.Frame();
+        Assert.True(level.WeaponSpawnPoints.Count >= 5);
+
+        wc.weapons[firstId].bulletsInMag = 2;
+        Scenes.Touch(level.WeaponSpawnPoints[0], player);
+        game.BTN_PickUp();
+        PickUpWeapon dropped = level.WeaponSpawnPoints.Last().GetComponent<PickUpWeapon>();
+        Assert.Equal(firstId, dropped.WeaponId);
+        Assert.False(dropped.FullyLoaded);
+        Assert.Equal(2, dropped.Ammo);
+        Assert.Equal(0, (dropped.transform.position - game.player.position).sqrMagnitude);
+
+        Scenes.Touch(dropped.gameObject, player);
+        game.BTN_PickUp();
+        Assert.Equal(firstId, wc.currentWeaponId);
+        Assert.Equal(2, wc.weapons[firstId].bulletsInMag);
+    }
+
+    [Fact]
+    public void OnlyAnUnarmedBotTakesAPickup()
+    {
+        GameController game = StartRound();
+        LevelController level = LevelController.instance;
+        GameObject bot = level.Bots[0];
+        WeaponController wc = bot.GetComponent<WeaponController>();
+        wc.ChangeWeaponToZERO();
+        GameObject point = level.WeaponSpawnPoints[0];
+        int id = point.GetComponent<PickUpWeapon>().WeaponId;
+        Scenes.Touch(point, game.player.gameObject);
+
+        Scenes.Touch(point, bot);
+        Assert.Equal(id, wc.currentWeaponId);
+        Assert.False(wc.isUnarmed);
+        Assert.Equal(Scenes.Charges, wc.weapons[id].bulletsInMag);
+        Assert.Equal(id, bot.GetComponent<BotController>().a);
+        Assert.Equal(BotController.BotState.RunToPlayer, bot.GetComponent<BotController>().state);
+        Assert.True(point == null);
+        Assert.DoesNotContain(point, level.WeaponSpawnPoints);
+        Assert.False(game.PickUpItemsButton.activeSelf);
+
+        GameObject next = level.WeaponSpawnPoints[0];
+        Scenes.Touch(next, bot);
+        Assert.Equal(id, wc.currentWeaponId);
+        Assert.True(next != null);
+    }
 }
