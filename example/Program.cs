@@ -1,4 +1,4 @@
-// The example: does Unity's part for a round, printing what changes.
+// The example: does Unity's part for a round and a visit to the shops, printing what changes.
 using Console = System.Console;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +55,36 @@ public static class Program
             }
         }
         Console.WriteLine("Win screen shown: money saved {0}, difficulty now {1}", PlayerPrefs.GetFloat("%MONEY%"), PlayerPrefs.GetInt("difficulty"));
+
+        game.LoadMenu(true);
+        Scenes.BuildMenu();
+        Host.Frame();
+        LANRIDOREventManager.AddEventListener(LANRIDOREvent.NO_MONEY, () => Console.WriteLine("  NO_MONEY raised"));
+        LANRIDOREventManager.AddEventListener(LANRIDOREvent.BUY, () => Console.WriteLine("  BUY raised"));
+        Console.WriteLine("Menu, money {0}. Items:", Money());
+        LANRIDORItemSlot[] items = UnityEngine.Object.FindObjectsOfType<LANRIDORItemSlot>();
+        foreach (LANRIDORItemSlot slot in items) Console.WriteLine("  " + Slot(slot));
+        LANRIDORItemSlot expensive = items.First(slot => Scenes.Shown(slot.titleText) == "Katana");
+        LANRIDORItemSlot cheap = items.First(slot => Scenes.Shown(slot.titleText) == "Golf club");
+        Console.WriteLine("Buy Katana:");
+        expensive.BuyItem();
+        Console.WriteLine("  money {0}; {1}", Money(), Slot(expensive));
+        cheap.BuyItem();
+        Console.WriteLine("Bought Golf club: money {0}; {1}", Money(), Slot(cheap));
+        cheap.SelectItem();
+        Console.WriteLine("Selected it; slots with Select shown: {0}", items.Count(slot => slot.buttonSelectItem.activeSelf));
+
+        Console.WriteLine("Characters:");
+        LANRIDORCharacterSlot[] characters = UnityEngine.Object.FindObjectsOfType<LANRIDORCharacterSlot>();
+        foreach (LANRIDORCharacterSlot slot in characters) Console.WriteLine("  " + Slot(slot));
+        Console.WriteLine("Buy {0}:", Scenes.Shown(characters[0].titleText));
+        characters[0].BuyCharacter();
+        Console.WriteLine("  money {0}; {1}", Money(), Slot(characters[0]));
+
+        SceneManager.LoadScene("Game");
+        game = Scenes.BuildGame();
+        Host.Frame();
+        Console.WriteLine("Next round: {0} bots, holding {1}", LevelController.instance.Bots.Count, Held(game.playerWeapons));
     }
 
     static string Held(WeaponController wc)
@@ -65,5 +95,21 @@ public static class Program
     static string PickUp(GameController game)
     {
         return "Pick Up button " + (game.PickUpItemsButton.activeSelf ? "shown" : "hidden");
+    }
+
+    static int Money()
+    {
+        return LANRIDORVariables.Instance.GetInt("%MONEY%");
+    }
+
+    static string Slot(LANRIDORItemSlot slot)
+    {
+        return string.Join(" | ", Scenes.Shown(slot.titleText), Scenes.Shown(slot.costText), Scenes.Shown(slot.descriptionText),
+            (slot.buttonBuyItem.activeSelf ? "Buy " : "") + (slot.buttonSelectItem.activeSelf ? "Select" : ""));
+    }
+
+    static string Slot(LANRIDORCharacterSlot slot)
+    {
+        return string.Join(" | ", Scenes.Shown(slot.titleText), Scenes.Shown(slot.costText), slot.isBought ? "owned" : "Buy");
     }
 }

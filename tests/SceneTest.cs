@@ -1,3 +1,4 @@
+using BraroLia;
 using BraroLia.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,6 +16,7 @@ public abstract class SceneTest
         PlayerPrefs.DeleteAll();
         GameController.GlobalKills = 0;
         LANRIDORVariables.instance = null;
+        LANRIDOREventManager.instance = null;
         GBNHZshow.Instance.shown.Clear();
         GBNFlurry.Instance.events.Clear();
         Time.timeScale = 1;
