@@ -1,3 +1,4 @@
+using Action = System.Action;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -6,11 +7,15 @@ using Xunit;
 
 public class OutcomeTests : SceneTest
 {
-    static void KillAll(GameController game)
+    // A paused round left by a button: money saved, the scene loaded, time running again.
+    static void Leave(GameController game, int score, Action button, string scene)
     {
-        game.playerWeapons.ChangeWeaponTo(6);
-        game.playerWeapons.weapons[6].bulletsInMag = 100;
-        while (LevelController.instance.Bots.Count > 0) Scenes.Swing(game.player.gameObject, LevelController.instance.Bots[0]);
+        game.Score = score;
+        game.SetPause(false);
+        button();
+        Assert.Equal(scene, SceneManager.loadedScene);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(score, PlayerPrefs.GetFloat("%MONEY%"));
     }
 
     [Fact]
@@ -62,7 +67,9 @@ public class OutcomeTests : SceneTest
         PlayerPrefs.SetFloat("%MONEY%", 20);
         PlayerPrefs.SetInt("difficulty", 2);
         GameController game = StartRound();
-        KillAll(game);
+        game.playerWeapons.ChangeWeaponTo(6);
+        game.playerWeapons.weapons[6].bulletsInMag = 100;
+        while (LevelController.instance.Bots.Count > 0) Scenes.Swing(game.player.gameObject, LevelController.instance.Bots[0]);
 
         Assert.True(game.ScreenWin.activeSelf);
         Assert.Equal(20 + 50 + 110, PlayerPrefs.GetFloat("%MONEY%"));
@@ -101,23 +108,12 @@ public class OutcomeTests : SceneTest
         game.OpenGameURL("https://example.org/arena");
         Assert.Equal("https://example.org/arena", Application.openedURL);
 
-        game.Score = 55;
-        game.SetPause(false);
-        game.Replay();
-        Assert.Equal("Game", SceneManager.loadedScene);
-        Assert.Equal(1, Time.timeScale);
-        Assert.Equal(55, PlayerPrefs.GetFloat("%MONEY%"));
-
+        Leave(game, 55, () => game.Replay(), "Game");
         game = StartRound();
         game.Score = 70;
         game.LoadMenu(true);
         Assert.Equal(55, PlayerPrefs.GetFloat("%MONEY%"));
         game = StartRound();
-        game.Score = 80;
-        game.SetPause(false);
-        game.LoadMenu();
-        Assert.Equal("Menu", SceneManager.loadedScene);
-        Assert.Equal(1, Time.timeScale);
-        Assert.Equal(80, PlayerPrefs.GetFloat("%MONEY%"));
+        Leave(game, 80, () => game.LoadMenu(), "Menu");
     }
 }
