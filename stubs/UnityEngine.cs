@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine, not Unity itself: the plain part of the UnityEngine API that the
 // game's scripts and the example call. Objects live in one scene list, a destroyed Object compares
-// equal to null, and Host.Frame runs one frame (Awake, Start, Update); Instantiate wakes the copy at once. Positions follow the parent's
-// position; rotation is kept per object.
+// equal to null, and Host.Frame runs one frame (Awake, Start, Update); Instantiate wakes the copy
+// at once. Positions follow the parent's position; rotation is kept per object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            GameObject copy = source.CopyTree(map, null);
+            source.CopyTree(map, null);
             foreach (Object part in map.Values)
             {
                 for (Type t = part.GetType(); t != typeof(Component) && t != typeof(GameObject); t = t.BaseType)
