@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return GameObject.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            return FindObjectsOfType<T>().FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

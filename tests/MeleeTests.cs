@@ -5,14 +5,6 @@ using Xunit;
 
 public class MeleeTests : SceneTest
 {
-    static GameObject Armed(GameObject holder, int id, int charges)
-    {
-        WeaponController wc = holder.GetComponent<WeaponController>();
-        wc.ChangeWeaponTo(id);
-        wc.weapons[id].bulletsInMag = charges;
-        return holder;
-    }
-
     [Fact]
     public void WeaponKillsABotAndFistsOnlyStunIt()
     {

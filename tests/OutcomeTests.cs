@@ -23,8 +23,7 @@ public class OutcomeTests : SceneTest
     {
         PlayerPrefs.SetFloat("%MONEY%", 30);
         GameController game = StartRound();
-        GameObject bot = LevelController.instance.Bots[0];
-        bot.GetComponent<WeaponController>().ChangeWeaponTo(6);
+        GameObject bot = Armed(LevelController.instance.Bots[0], 6, 5);
         for (int hit = 0; hit < 3; hit++)
         {
             Scenes.Swing(bot, game.player.gameObject);
@@ -67,9 +66,8 @@ public class OutcomeTests : SceneTest
         PlayerPrefs.SetFloat("%MONEY%", 20);
         PlayerPrefs.SetInt("difficulty", 2);
         GameController game = StartRound();
-        game.playerWeapons.ChangeWeaponTo(6);
-        game.playerWeapons.weapons[6].bulletsInMag = 100;
-        while (LevelController.instance.Bots.Count > 0) Scenes.Swing(game.player.gameObject, LevelController.instance.Bots[0]);
+        GameObject player = Armed(game.player.gameObject, 6, 100);
+        while (LevelController.instance.Bots.Count > 0) Scenes.Swing(player, LevelController.instance.Bots[0]);
 
         Assert.True(game.ScreenWin.activeSelf);
         Assert.Equal(20 + 50 + 110, PlayerPrefs.GetFloat("%MONEY%"));
@@ -83,10 +81,10 @@ public class OutcomeTests : SceneTest
     {
         PlayerPrefs.SetInt("endlessmode", 1);
         GameController game = StartRound();
-        game.playerWeapons.ChangeWeaponTo(6);
-        Scenes.Swing(game.player.gameObject, LevelController.instance.Bots[0]);
+        GameObject player = Armed(game.player.gameObject, 6, 5);
+        Scenes.Swing(player, LevelController.instance.Bots[0]);
         Assert.Equal(2, LevelController.instance.Bots.Count);
-        Scenes.Swing(game.player.gameObject, LevelController.instance.Bots[0]);
+        Scenes.Swing(player, LevelController.instance.Bots[0]);
 
         Assert.Equal(1 + 3, LevelController.instance.Bots.Count);
         Assert.Equal(1, game.Wave);

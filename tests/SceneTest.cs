@@ -30,6 +30,14 @@ public abstract class SceneTest
         return game;
     }
 
+    protected static GameObject Armed(GameObject holder, int id, int charges)
+    {
+        WeaponController wc = holder.GetComponent<WeaponController>();
+        wc.ChangeWeaponTo(id);
+        wc.weapons[id].bulletsInMag = charges;
+        return holder;
+    }
+
     protected static void Frames(float seconds)
     {
         for (float t = 0; t < seconds; t += 0.02f) Host.Frame();
