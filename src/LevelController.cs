@@ -233,8 +233,8 @@ public class LevelController : MonoBehaviour {
         int radnum;
 
         bool spawned = false; //Flag for while loop
-        // This counter is shared by every bot in the call and never reset. It only counts points
-        // that have a clear line to the player.
+        // This counter is shared by every bot in the call and never reset. It counts every point
+        // that gives no bot.
         int returnCounter = 0; //Counter for emergency exit
 
         for (int i = 0; i < amount; i++)
@@ -265,7 +265,7 @@ public class LevelController : MonoBehaviour {
                     }
                 }
 
-                else
+                if (!spawned)
                 {
                     returnCounter++;
                     if (returnCounter > 250)
@@ -344,11 +344,11 @@ public class LevelController : MonoBehaviour {
     /// </summary>
     public void SpawnWeaponAtRandomPoint ()
     {
-        int count = WeaponSpawnPoints.Count
+        int count = WeaponsCanSpawnHere.Count
             ;
         int rand = Random.Range(0, count)
             ;
-        SpawnNewWeapon(WeaponSpawnPoints[rand].transform.position, true);
+        SpawnNewWeapon(WeaponsCanSpawnHere[rand].transform.position, true);
     }
 
     /// <summary>

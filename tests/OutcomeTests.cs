@@ -1,5 +1,6 @@
 using Action = System.Action;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.Characters.FirstPerson;
@@ -89,6 +90,16 @@ public class OutcomeTests : SceneTest
         Assert.Equal(1 + 3, LevelController.instance.Bots.Count);
         Assert.Equal(1, game.Wave);
         Assert.False(game.ScreenWin.activeSelf);
+
+        // Where every point is hidden from the player but too near it, the wave spawns no bot.
+        GameObject.Find("Wall").transform.position = new Vector3(-20, 2, 0);
+        game.player.position = new Vector3(-30, 0, 0);
+        LevelController.instance.MinRadiusToBot = 10000;
+        Scenes.Swing(player, LevelController.instance.Bots[0]);
+        Scenes.Swing(player, LevelController.instance.Bots[0]);
+        Assert.True(Task.Run(() => Scenes.Swing(player, LevelController.instance.Bots[0])).Wait(5000));
+        Assert.Single(LevelController.instance.Bots);
+        Assert.Equal(2, game.Wave);
     }
 
     [Fact]

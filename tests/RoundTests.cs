@@ -25,6 +25,10 @@ public class RoundTests : SceneTest
         Assert.Equal(6, game.playerWeapons.currentWeaponId);
         Assert.True(game.playerWeapons.weapons[6].gameObject.activeSelf);
         Assert.False(game.PickUpItemsButton.activeSelf);
+
+        int pickups = level.WeaponSpawnPoints.Count;
+        for (int i = 0; i < 20; i++) level.SpawnWeaponAtRandomPoint();
+        Assert.True(level.WeaponSpawnPoints.Count > pickups);
     }
 
     [Fact]
