@@ -179,7 +179,7 @@ public static class Scenes
         return go.AddComponent<LANRIDORTextLocalizator>();
     }
 
-    static TextAsset Resource(string file)
+    public static TextAsset Resource(string file)
     {
         return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", file)));
     }

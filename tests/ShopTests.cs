@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using BraroLia;
 using BraroLia.LANRIDORShop;
@@ -104,9 +103,8 @@ public class ShopTests : SceneTest
     public void SkillValuesAndCostsByLevel()
     {
         LANRIDORShopBalance balance = LANRIDORShopBalance.Instance;
-        string sheets = Path.Combine(AppContext.BaseDirectory, "Resources");
-        balance.InitSkillsBalnce(new SheetTable<int>(File.ReadAllText(Path.Combine(sheets, "skills.csv"))));
-        balance.InitCharactersBalnce(new SheetTable<int>(File.ReadAllText(Path.Combine(sheets, "characters.csv"))));
+        balance.InitSkillsBalnce(new SheetTable<int>(Scenes.Resource("skills.csv").text));
+        balance.InitCharactersBalnce(new SheetTable<int>(Scenes.Resource("characters.csv").text));
         Assert.True(balance.IsInited);
         Assert.Equal(new[] { "Ninja", "Samurai", "Viking" }, balance.characters.Select(character => character.name));
 
