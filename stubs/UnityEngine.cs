@@ -242,8 +242,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Behaviour
