@@ -282,7 +282,7 @@ public class LevelController : MonoBehaviour {
 
     void SpawnNewBot (Vector3 posit, bool Armed)
     {
-        GameObject newBot = (GameObject)Instantiate(BotPrefab, posit, Quaternion.identity)
+        GameObject newBot = Instantiate(BotPrefab, posit, Quaternion.identity)
             ;
 
         if (Armed)
@@ -356,7 +356,7 @@ public class LevelController : MonoBehaviour {
     /// </summary>
     public void SpawnNewWeapon (int weaponID, int bulletsAmount, Vector3 posit)
     {
-        GameObject newWeapon = (GameObject)Instantiate(WeaponSpawnPrefab, posit, Quaternion.identity)
+        GameObject newWeapon = Instantiate(WeaponSpawnPrefab, posit, Quaternion.identity)
             ;
 
         WeaponSpawnPoints.Add(newWeapon)
@@ -376,7 +376,7 @@ public class LevelController : MonoBehaviour {
     {
         if (!checkForTooClose || (DistanceToNearestWeaponSpawn(posit) > MinRadiusBetweenWeapons))
         {
-            GameObject newWeapon = (GameObject)Instantiate(WeaponSpawnPrefab, posit, Quaternion.identity)
+            GameObject newWeapon = Instantiate(WeaponSpawnPrefab, posit, Quaternion.identity)
                 ;
 
             WeaponSpawnPoints.Add(newWeapon)
@@ -395,7 +395,7 @@ public class LevelController : MonoBehaviour {
 
         if (!checkForTooClose || (DistanceToNearestWeaponSpawn(posit) > MinRadiusBetweenWeapons))
         {
-            GameObject newWeapon = (GameObject)Instantiate(WeaponSpawnPrefab, posit, Quaternion.identity)
+            GameObject newWeapon = Instantiate(WeaponSpawnPrefab, posit, Quaternion.identity)
                 ;
 
 

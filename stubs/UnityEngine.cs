@@ -39,10 +39,10 @@ namespace UnityEngine
             go.DestroyTree();
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            Object copy = Instantiate(original);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
+            T copy = Instantiate(original);
+            Transform t = copy is GameObject go ? go.transform : ((Component)(Object)copy).transform;
             t.position = position;
             t.rotation = rotation;
             return copy;
