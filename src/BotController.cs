@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A bot of the round. a holds the id of the weapon it carries, 20 when unarmed.
+/// A bot of the round. weaponId holds the id of the weapon it carries, 20 when unarmed.
 /// </summary>
 public class BotController : MonoBehaviour {
     public enum BotState
@@ -10,7 +10,7 @@ public class BotController : MonoBehaviour {
         Stunned
     }
     public BotState state;
-    public int a;
+    public int weaponId;
     float stunTimer;
 
     void Update()

@@ -268,79 +268,79 @@ public class GameController : MonoBehaviour {
         LevelController.instance.SetNewLevel(Level, BotsPerWave, Difficulty, EndlessMode)
             ;
 
-        string tr = PlayerPrefs.GetString("selectedItem", "Unarmed")
+        string selectedItem = PlayerPrefs.GetString("selectedItem", "Unarmed")
             ;
         // Names map to indices in the player's weapon list. A name not listed here stays -1 and
         // starts unarmed.
         int weapon = -1
             ;
 
-        if (tr == "Unarmed")
+        if (selectedItem == "Unarmed")
         {
             weapon = -1
                 ;
         }
 
-        if (tr == "Bottle")
+        if (selectedItem == "Bottle")
         {
             weapon = 10
                 ;
         }
 
-        if (tr == "Golf club")
+        if (selectedItem == "Golf club")
         {
             weapon = 16
                 ;
         }
 
-        if (tr == "Axe")
+        if (selectedItem == "Axe")
         {
             weapon = 29;
         }
 
-        if (tr == "Katana")
+        if (selectedItem == "Katana")
         {
             weapon = 6
                 ;
         }
 
-        if (tr == "Pistol")
+        if (selectedItem == "Pistol")
         {
             weapon = 0
                 ;
         }
 
-        if (tr == "Rapier")
+        if (selectedItem == "Rapier")
         {
             weapon = 27
                 ;
         }
 
-        if (tr == "Crossbow")
+        if (selectedItem == "Crossbow")
         {
             weapon = 23
                 ;
         }
 
-        if (tr == "AK-47")
+        if (selectedItem == "AK-47")
         {
             weapon = 31
                 ;
         }
 
-        if (tr == "Shotgun")
+        if (selectedItem == "Shotgun")
         {
             weapon = 2
                 ;
         }
 
-        if (tr == "Disk Thrower")
+        if (selectedItem == "Disk Thrower")
         {
             weapon = 4
                 ;
         }
 
-        if (tr == "Gikata")
+        if (selectedItem == "Gikata")
         {
             weapon = 33
                 ;

@@ -100,11 +100,11 @@ public class LevelController : MonoBehaviour {
         }
     }
 
-    public void RemoveSpawnPoint(GameObject weap)
+    public void RemoveSpawnPoint(GameObject weaponPoint)
     {
-        WeaponSpawnPoints.Remove(weap)
+        WeaponSpawnPoints.Remove(weaponPoint)
             ;
-        Destroy(weap);
+        Destroy(weaponPoint);
     }
 
     void Start () {
@@ -133,11 +133,11 @@ public class LevelController : MonoBehaviour {
             ;
         WinScreen.SetActive(true);
         // Prize is 100 plus 5 per difficulty. For example, difficulty 3 gives 115.
-        int i = 100 + 5 * PlayerPrefs.GetInt("difficulty")
+        int prize = 100 + 5 * PlayerPrefs.GetInt("difficulty")
             ;
-        BraroLia.Localization.LANRIDORVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score + i)
+        BraroLia.Localization.LANRIDORVariables.Instance.SaveVariable("%MONEY%", GameController.instance.Score + prize)
             ;
-        GameController.instance.ScoreInThisRun += i
+        GameController.instance.ScoreInThisRun += prize
             ;
         // Difficulty is raised before the analytics event, so the event reports the new value.
         PlayerPrefs.SetInt("difficulty", PlayerPrefs.GetInt("difficulty") + 1)
@@ -230,7 +230,7 @@ public class LevelController : MonoBehaviour {
 
     void SpawnBots (int amount, float ArmedProbability)
     {
-        int radnum;
+        int pointIndex;
 
         bool spawned = false; //Flag for while loop
         // This counter is shared by every bot in the call and never reset. It counts every point
@@ -242,24 +242,24 @@ public class LevelController : MonoBehaviour {
             spawned = false;
             while (!spawned)
             {
-                radnum = Random.Range(0, BotSpawnPoints.Count);
+                pointIndex = Random.Range(0, BotSpawnPoints.Count);
 
                 // The line from 1 unit above the point to the player must hit a wall, so the bot
                 // spawns out of sight.
-                if (Physics.Linecast(BotSpawnPoints[radnum].transform.position + Vector3.up, player.transform.position, WallsOnly))
+                if (Physics.Linecast(BotSpawnPoints[pointIndex].transform.position + Vector3.up, player.transform.position, WallsOnly))
                 {
                     // This compares a squared distance, so MinRadiusToBot is in squared units. A
                     // value of 100 means 10 units.
-                    if ((BotSpawnPoints[radnum].transform.position - player.transform.position).sqrMagnitude > MinRadiusToBot)
+                    if ((BotSpawnPoints[pointIndex].transform.position - player.transform.position).sqrMagnitude > MinRadiusToBot)
                     {
                         if (Random.Range(0f, 1f) < ArmedProbability)
                         {
-                            SpawnNewBot(BotSpawnPoints[radnum].transform.position, true);
+                            SpawnNewBot(BotSpawnPoints[pointIndex].transform.position, true);
                         }
 
                         else
                         {
-                            SpawnNewBot(BotSpawnPoints[radnum].transform.position, false);
+                            SpawnNewBot(BotSpawnPoints[pointIndex].transform.position, false);
                         }
                         spawned = true;
                     }
@@ -287,16 +287,16 @@ public class LevelController : MonoBehaviour {
 
         if (Armed)
         {
-            int radWeapon = SpawnableWeapons[Random.Range(0, SpawnableWeapons.Count)];
-            newBot.GetComponent<BotController>().a = radWeapon
+            int randomWeapon = SpawnableWeapons[Random.Range(0, SpawnableWeapons.Count)];
+            newBot.GetComponent<BotController>().weaponId = randomWeapon
                 ;
-            newBot.GetComponent<WeaponController>().ChangeWeaponTo(radWeapon);
+            newBot.GetComponent<WeaponController>().ChangeWeaponTo(randomWeapon);
         }
 
         else
         {
-            // Unarmed bots store 20 in a.
-            newBot.GetComponent<BotController>().a = 20
+            // Unarmed bots store 20 in weaponId.
+            newBot.GetComponent<BotController>().weaponId = 20
                 ;
             newBot.GetComponent<WeaponController>().ChangeWeaponToZERO()
                 ;

@@ -79,7 +79,7 @@ public class PickUpWeapon : MonoBehaviour {
 
             wp.weapons[WeaponId].canFire = true;
 
-            wp.GetComponent<BotController>().a = WeaponId;
+            wp.GetComponent<BotController>().weaponId = WeaponId;
             wp.GetComponent<BotController>().state = BotController.BotState.RunToPlayer;
             LevelController.instance.RemoveSpawnPoint(this.gameObject);
             // Removes the point from the player's pickup list as well, so the button never refers

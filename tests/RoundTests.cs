@@ -89,7 +89,7 @@ public class RoundTests : SceneTest
         Assert.Equal(id, wc.currentWeaponId);
         Assert.False(wc.isUnarmed);
         Assert.Equal(Scenes.Charges, wc.weapons[id].bulletsInMag);
-        Assert.Equal(id, bot.GetComponent<BotController>().a);
+        Assert.Equal(id, bot.GetComponent<BotController>().weaponId);
         Assert.Equal(BotController.BotState.RunToPlayer, bot.GetComponent<BotController>().state);
         Assert.True(point == null);
         Assert.DoesNotContain(point, level.WeaponSpawnPoints);
