@@ -90,8 +90,6 @@ public class GameController : MonoBehaviour {
         ;
     float delayTime
         ;
-    int i
-        ;
 
     public void OpenGameURL(string sURL)
     {
@@ -212,7 +210,7 @@ public class GameController : MonoBehaviour {
         
         // Icons at an index of Lives or higher are hidden, so zero or negative Lives hides them
         // all.
-        for (i = 0; i < LiveIcons.Length; i++)
+        for (int i = 0; i < LiveIcons.Length; i++)
         {
             if (i < Lives)
             {

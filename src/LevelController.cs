@@ -344,11 +344,7 @@ public class LevelController : MonoBehaviour {
     /// </summary>
     public void SpawnWeaponAtRandomPoint ()
     {
-        int count = WeaponsCanSpawnHere.Count
-            ;
-        int rand = Random.Range(0, count)
-            ;
-        SpawnNewWeapon(WeaponsCanSpawnHere[rand].transform.position, true);
+        SpawnNewWeapon(WeaponsCanSpawnHere[Random.Range(0, WeaponsCanSpawnHere.Count)].transform.position, true);
     }
 
     /// <summary>

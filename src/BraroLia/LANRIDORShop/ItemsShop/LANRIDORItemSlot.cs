@@ -23,7 +23,7 @@ namespace BraroLia.LANRIDORShop.ItemsShop {
             costText.TextKey = item.varItemCost;
             descriptionText.TextKey = item.melee == 1 ? "MELEE" : "DISTANCE+" + item.varItemDistance;
             // A missing key reads as 0, so an item never bought shows as not owned.
-            isBought = (PlayerPrefs.GetInt(item.varHasItem) == 0) ? false : true;
+            isBought = PlayerPrefs.GetInt(item.varHasItem) != 0;
             ActivateButtons();
         }
 

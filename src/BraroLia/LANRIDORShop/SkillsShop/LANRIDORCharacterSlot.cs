@@ -23,7 +23,7 @@ namespace BraroLia.LANRIDORShop.SkillsShop {
             titleText.TextKey = character.name;
             costText.TextKey = character.varCost;
             // An absent ownership key reads as 0, meaning not owned.
-            isBought = (PlayerPrefs.GetInt(character.varHasCharacter) == 0) ? false : true;
+            isBought = PlayerPrefs.GetInt(character.varHasCharacter) != 0;
             buttonBuyItem.SetActive(!isBought);
         }
 
